@@ -1,5 +1,5 @@
-// Stands in for Microsoft ReportViewer, which no registry serves here: Render raises SubreportProcessing for each
-// Subreport of the embedded .rdlc and writes, with iTextSharp, each row of the data sources as a PDF paragraph.
+// Stands in for Microsoft ReportViewer, not served here: Render raises SubreportProcessing per Subreport of
+// the .rdlc and writes each data source row as a PDF paragraph.
 
 using System;
 using System.Collections;

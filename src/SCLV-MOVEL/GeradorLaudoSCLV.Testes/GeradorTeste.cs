@@ -43,14 +43,14 @@ namespace GeradorLaudoSCLV.Testes
         public void CadaResultadoTemSeuIconeDeStatus()
         {
             var icones = new List<byte[]>();
+            var gerador = new Gerador();
             foreach (var entrada in new[] { Entrada(true, false), Entrada(false, true), Entrada(false, false) })
             {
-                var gerador = new Gerador();
                 var localReport = new LocalReport();
                 gerador.Gerar(localReport, entrada);
 
                 Assert.StartsWith("%PDF", Encoding.ASCII.GetString(gerador.GerarPDF(localReport)));
-                icones.Add(entrada.Documento.IcoStatusVistoria);
+                icones.Add(((Documento)gerador.bdsDocumento[0]).IcoStatusVistoria);
             }
 
             Assert.All(icones, icone => Assert.Equal(0xD8, icone[1]));

@@ -103,6 +103,8 @@ namespace GeradorLaudoSCLV
 		{
 			//Limpa os DataSources para evitar duplicidade
 			localReport.DataSources.Clear();
+			foreach (BindingSource bds in new[] { bdsDocumento, bdsECV, bdsProprietario, bdsVeiculo, bdsVistoria, bdsServico, bdsItensVistoriados })
+				bds.Clear();
 
 			//Adiciona ao Datasource
 			bdsDocumento.Add(entradaLaudo.Documento);
