@@ -69,10 +69,8 @@ namespace GeradorLaudoSCLV
     		String[] streams;
     		Warning[] warnings;
 
-    		Byte[] mybytes = localReport.Render("PDF", null, out mimeType, out encoding, out extension,
-    		                                    out streams, out warnings);
-
-			return mybytes;
+    		return localReport.Render("PDF", null, out mimeType, out encoding, out extension,
+    		                          out streams, out warnings);
     		
     	}
 
