@@ -111,7 +111,7 @@ namespace GeradorLaudoSCLV
 			bdsVeiculo.Add(entradaLaudo.Veiculo);
 			bdsVistoria.Add(entradaLaudo.Vistoria);
 
-		    if ((entradaLaudo.Documento.Aprovado))
+		    if (entradaLaudo.Documento.Aprovado)
             {
 
                 entradaLaudo.Documento.IcoStatusVistoria = GetBytesFromImage(Resources.icoAprovado);
